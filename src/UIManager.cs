@@ -96,8 +96,8 @@ public class UIManager : MonoBehaviour
     public void GameOverUILayOut(int i){
         // SendMessage goes to this GameObject, so the save script must share it.
         SendMessage("SaveHighestScore",i);
-        // Shows the score just reached as the best, even when it is below the stored best.
-        m_BestScore.MyBestScore = i;
+        if (i > m_BestScore.MyBestScore)
+            m_BestScore.MyBestScore = i;
         milkAmount2.text = "最佳纪录：" + m_BestScore.MyBestScore +"瓶";
         ChangeLiYunLong(i);
 

@@ -153,6 +153,20 @@ public class GameTests
     }
 
     [Fact]
+    public void GameOverKeepsTheHigherOfScoreAndStoredBest()
+    {
+        StartGame(8);
+        var ui = Game.Find<UIManager>();
+        ui.GameOverUILayOut(2);
+        Assert.Equal("最佳纪录：8瓶", ui.milkAmount2.text);
+        Assert.Equal(8, PlayerPrefs.GetInt("myHighestScore", 0));
+        Assert.True(ui.liYunLongImage[1].activeSelf);
+        ui.GameOverUILayOut(9);
+        Assert.Equal("最佳纪录：9瓶", ui.milkAmount2.text);
+        Assert.Equal(9, PlayerPrefs.GetInt("myHighestScore", 0));
+    }
+
+    [Fact]
     public void PauseResumeAndRestart()
     {
         Game.Run("wait 1");
